@@ -32,7 +32,12 @@ namespace ISFSUtilities.Tests
         [Fact]
         public void DsmEditorShowsEncryptedXmlIndentedAndPlainFilesAsDecrypted()
         {
-            var viewModel = new DsmEncryptionViewModel { FilePath = WriteFile("dsm.xml", Encryption.Encrypt(Xml)) };
+            var viewModel = new DsmEncryptionViewModel { Decrypted = "typed before opening" };
+            Assert.Equal("typed before opening", Encryption.Decrypt(viewModel.Encrypted));
+            viewModel.Encrypted = Encryption.Encrypt("pasted");
+            Assert.Equal("pasted", viewModel.Decrypted);
+
+            viewModel.FilePath = WriteFile("dsm.xml", Encryption.Encrypt(Xml));
             Assert.Equal(IndentedXml, viewModel.Decrypted.Replace("\r\n", "\n"));
 
             viewModel.Decrypted = "<Settings />";

@@ -57,7 +57,7 @@ namespace ISFSUtilities.Common
                 _encrypted = value;
                 RaisePropertyChanged(() => Encrypted);
                 _decrypted = Decrypt(_encrypted);
-                if (FilePath.EndsWith(".xml"))
+                if (FilePath != null && FilePath.EndsWith(".xml"))
                 {
                     _decrypted = Utilities.FormatXmlString(_decrypted);
                 }
@@ -71,7 +71,7 @@ namespace ISFSUtilities.Common
             set
             {
                 _decrypted = value;
-                if (FilePath.EndsWith(".xml"))
+                if (FilePath != null && FilePath.EndsWith(".xml"))
                 {
                     _decrypted = Utilities.FormatXmlString(_decrypted);
                 }
