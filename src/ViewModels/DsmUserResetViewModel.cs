@@ -126,6 +126,7 @@ namespace ISFSUtilities.ViewModels
                 foreach (var process in processes)
                 {
                     process.Kill();
+                    process.WaitForExit();
                 }
 
                 var xmlFiles = config.GetFiles("*.xml");
