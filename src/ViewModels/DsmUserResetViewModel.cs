@@ -146,6 +146,7 @@ namespace ISFSUtilities.ViewModels
                     }
                 }
                 DisplaySelectedInfo();
+                ResetUserCommand.RaiseCanExecuteChanged();
             }
         }
     }
