@@ -45,8 +45,7 @@ namespace ISFSUtilities
 
             lock (typeof(NotifyPropertyBase))
             {
-                var containsKey = eventArgCache.ContainsKey(propertyName);
-                if (!containsKey)
+                if (!eventArgCache.ContainsKey(propertyName))
                     eventArgCache.Add(propertyName, new PropertyChangedEventArgs(propertyName));
 
                 propArgs = eventArgCache[propertyName];
