@@ -118,9 +118,7 @@ namespace ISFSUtilities.ViewModels
             var config = new DirectoryInfo(ConfigDirectoryPath);
             var setup = new DirectoryInfo(SetupDirectoryPath);
 
-            var cleared = config.Exists && setup.Exists;
-
-            if (cleared)
+            if (config.Exists && setup.Exists)
             {
                 var processes = System.Diagnostics.Process.GetProcessesByName(SelectedProcess);
                 foreach (var process in processes)
