@@ -57,11 +57,9 @@ namespace ISFSUtilities.ViewModels
 
                     // Write the encrypted bytes from the memory stream to the 
                     // return string. With Base64 encoding. 
-                    var CipherBytes = memoryStream.ToArray();
-                    var EncryptedData = System.Convert.ToBase64String(CipherBytes);
-                    return EncryptedData;
-                };
-            };
+                    return System.Convert.ToBase64String(memoryStream.ToArray());
+                }
+            }
         }
 
         private static string DecryptString(string inputText, string password)
@@ -94,9 +92,8 @@ namespace ISFSUtilities.ViewModels
                            0, PlainText.Length);
 
                     // Convert those bytes to a string and return it
-                    string DecryptedData = Encoding.Unicode.GetString(PlainText,
+                    return Encoding.Unicode.GetString(PlainText,
                             0, DecryptedCount);
-                    return DecryptedData;
                 }
             }
         }
